@@ -110,8 +110,8 @@ public class Plug : MonoBehaviour {
     public void UnPlug()
     {
         // Restores the values saved in PlugIn.
-        GetComponent<SpringJoint>().connectedBody.GetComponent<RCCCarCameraConfig>().distance = distance_backup;
-        GetComponent<SpringJoint>().connectedBody.GetComponent<RCCCarCameraConfig>().height = height_backup;
+        GetComponent<SpringJoint>().connectedBody.transform.parent.GetComponent<RCCCarCameraConfig>().distance = distance_backup;
+        GetComponent<SpringJoint>().connectedBody.transform.parent.GetComponent<RCCCarCameraConfig>().height = height_backup;
 
         Camera.main.GetComponent<RCCCarCamera>().distance = distance_backup;
         Camera.main.GetComponent<RCCCarCamera>().height = height_backup;
