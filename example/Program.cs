@@ -110,10 +110,12 @@ class Program {
         plug_end.AddComponent<Collider>();
     }
 
-    static void Show(string step)
+    /// <summary>Prints what the player sees after the step's frame.</summary>
+    static void Show(string step, string format, params object[] values)
     {
-        Console.WriteLine("{0,-28} scene {1}, timeScale {2}, interstitials {3}", step, Application.loadedLevel,
+        Console.WriteLine("{0,-26} scene {1}, timeScale {2}, interstitials {3}", step, Application.loadedLevel,
             Time.timeScale, Object.FindObjectOfType<Ads>().interstitials);
+        Console.WriteLine("  " + format, values);
     }
 
     static void Main()
@@ -121,51 +123,36 @@ class Program {
         Engine.LoadScene = index => { if (index == 0) BuildMenu(); else BuildLevel(); };
         Application.LoadLevel(0);
         Engine.Step(0.02f);
-        Show("Menu:");
-        Console.WriteLine("  start screen up: {0}, level select up: {1}", start.active, level_select.active);
-
+        Show("Menu:", "start screen up: {0}, level select up: {1}", start.active, level_select.active);
         Object.FindObjectOfType<Menu>().LevelSelect();
         Engine.Step(0.02f);
-        Show("Level select:");
-        Console.WriteLine("  level buttons that work: {0}", Working());
-
+        Show("Level select:", "level buttons that work: {0}", Working());
         Object.FindObjectOfType<Menu>().LoadLevel(1);
         Engine.Step(0.02f);
-        Show("Level " + Global.level_id + " opens:");
-        Console.WriteLine("  tutorial up: {0}, gameplay GUI up: {1}", tutorial.active, gameplay_GUI.active);
-
+        Show("Level 1 opens:", "tutorial up: {0}, gameplay GUI up: {1}", tutorial.active, gameplay_GUI.active);
         Object.FindObjectOfType<GameManager>().Pause();
         Engine.Step(0.02f);
-        Show("Pause pressed, playing:");
-        Console.WriteLine("  tutorial up: {0}, gameplay GUI up: {1}, plough plugged: {2}", tutorial.active, gameplay_GUI.active, plough.pluged_in);
+        Show("Pause pressed, playing:", "tutorial up: {0}, gameplay GUI up: {1}", tutorial.active, gameplay_GUI.active);
 
         GameObject.Find("Traktor").transform.position = new Vector3(0, 0, -17);
         plough.gameObject.SendMessage("OnTriggerEnter", anchor.GetComponent<Collider>());
         Engine.Step(0.02f);
-        Show("Tractor backs onto plough:");
-        Console.WriteLine("  plugged: {0}, unplug button up: {1}, seeds playing: {2}, camera distance {3}",
-            plough.pluged_in, plough.unplug_button.active, seeds.isPlaying,
-            Camera.main.GetComponent<RCCCarCamera>().distance);
-
+        Show("Tractor backs onto plough:", "plugged: {0}, unplug button up: {1}, seeds playing: {2}, camera distance {3}",
+            plough.pluged_in, plough.unplug_button.active, seeds.isPlaying, Camera.main.GetComponent<RCCCarCamera>().distance);
         foreach (var tile in tiles)
         {
             tile.gameObject.SendMessage("OnTriggerEnter", plug_end.GetComponent<Collider>());
             Engine.Step(0.02f);
-            Console.WriteLine("  ploughs {0}: {1}", tile.name, Object.FindObjectOfType<CollectedCounter>().GetComponent<Text>().text.Replace("\n", ", "));
+        Show("Plough over " + tile.name + ":", "{0}", Object.FindObjectOfType<CollectedCounter>().GetComponent<Text>().text.Replace("\n", ", "));
         }
-        Show("Field done:");
         Console.WriteLine("  win screen up: {0}, gameplay GUI up: {1}, level 1 passed: {2}", win_screen.active, gameplay_GUI.active, Global.levels[0].level_passed);
 
         Object.FindObjectOfType<GameManager>().NextLevel();
         Engine.Step(0.02f);
-        Show("Next level, level " + Global.level_id + ":");
-        Console.WriteLine("  tutorial up: {0}", tutorial.active);
-
+        Show("Next level, level " + Global.level_id + ":", "tutorial up: {0}", tutorial.active);
         Object.FindObjectOfType<GameManager>().Menu();
         Engine.Step(0.02f);
         Engine.Step(0.02f);
-        Show("Back to the menu:");
-        Console.WriteLine("  start screen up: {0}, level select up: {1}, level buttons that work: {2}", start.active, level_select.active,
-            Working());
+        Show("Back to the menu:", "start screen up: {0}, level select up: {1}, level buttons that work: {2}", start.active, level_select.active, Working());
     }
 }

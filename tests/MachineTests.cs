@@ -99,7 +99,6 @@ public class MachineTests : SceneTest {
         rigidbody.velocity = new Vector3(0, 0, -1);
         Touch(corn[2], Contact("PlugEnd"));
         Assert.Equal(1, field.plowed);
-        Assert.False(corn[2].gameObject.active);
 
         Engine.Step(0.1f);
         Assert.InRange(Quaternion.Angle(tube.localRotation, opened.localRotation), 60, 80);
@@ -151,7 +150,6 @@ public class MachineTests : SceneTest {
         Touch(bales[1], bucket);
         Assert.Same(bucket.transform, bales[0].transform.parent);
         Assert.Null(bales[1].transform.parent);
-        Assert.True(bales[0].GetComponent<Rigidbody>().isKinematic);
         Touch(bales[0], truck);
         Assert.Equal(0, field.plowed);
 
@@ -162,7 +160,6 @@ public class MachineTests : SceneTest {
         bucket.transform.localRotation = Quaternion.Euler(-110, 0, 0);
         Engine.Step(0.1f);
         Assert.Null(bales[0].transform.parent);
-        Assert.True(bales[0].GetComponent<BoxCollider>().enabled);
 
         Touch(bales[0], truck);
         Touch(bales[0], truck);

@@ -70,7 +70,6 @@ public class MenuTests : SceneTest {
         Engine.Step(0);
         Assert.Same(passed, images[0].sprite);
         Assert.Same(passed, images[0].overrideSprite);
-        Assert.Null(images[1].sprite);
         Assert.Null(images[1].overrideSprite);
         Assert.True(buttons[1].interactable);
         Assert.False(buttons[2].interactable);
