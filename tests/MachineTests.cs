@@ -31,6 +31,7 @@ public class MachineTests : SceneTest {
         var traktor = Make("Traktor");
         traktor.AddComponent<Rigidbody>();
         traktor.transform.rotation = Quaternion.Euler(0, 90, 0);
+        traktor.transform.position = new Vector3(3, 0, 0);
         var config = traktor.AddComponent<RCCCarCameraConfig>();
         config.distance = 5;
         var anchor = Add<Collider>("Anchor", traktor.transform);
@@ -55,6 +56,7 @@ public class MachineTests : SceneTest {
         Assert.Equal(9, config.distance);
         Assert.Equal(9, follow.distance);
         Assert.True(plug.unplug_button.active && rope.enabled && seeds.isPlaying);
+        Assert.Equal(3, rope.GetPosition(1).x);
         Assert.False(plug.text.gameObject.active);
         Assert.InRange(plug.transform.rotation.eulerAngles.y, 30, 40);
 
