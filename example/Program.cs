@@ -143,7 +143,7 @@ class Program {
         {
             tile.gameObject.SendMessage("OnTriggerEnter", plug_end.GetComponent<Collider>());
             Engine.Step(0.02f);
-        Show("Plough over " + tile.name + ":", "{0}", Object.FindObjectOfType<CollectedCounter>().GetComponent<Text>().text.Replace("\n", ", "));
+            Show("Plough over " + tile.name + ":", "{0}", Object.FindObjectOfType<CollectedCounter>().GetComponent<Text>().text.Replace("\n", ", "));
         }
         Console.WriteLine("  win screen up: {0}, gameplay GUI up: {1}, level 1 passed: {2}", win_screen.active, gameplay_GUI.active, Global.levels[0].level_passed);
 

@@ -91,6 +91,12 @@ namespace UnityEngine {
             return c;
         }
 
+        /// <summary>Awake and OnEnable for a component new in the scene, where its object is active.</summary>
+        internal static void Awaken(Component c)
+        {
+            if (c.gameObject.activeInHierarchy) { Send(c, "Awake"); Send(c, "OnEnable"); }
+        }
+
         /// <summary>Calls a message by name, private or public, where the component has it.</summary>
         internal static void Send(Component c, string method, params object[] args)
         {

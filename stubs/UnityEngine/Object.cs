@@ -25,7 +25,7 @@ namespace UnityEngine {
             copy.position = position;
             copy.rotation = rotation;
             foreach (var c in map.Values.OfType<Component>().ToList())
-                if (c.gameObject.activeInHierarchy) { Engine.Send(c, "Awake"); Engine.Send(c, "OnEnable"); }
+                Engine.Awaken(c);
             return copy.gameObject;
         }
 
@@ -81,7 +81,7 @@ namespace UnityEngine {
         public T AddComponent<T>() where T : Component, new()
         {
             var c = Engine.Attach(this, new T());
-            if (activeInHierarchy) { Engine.Send(c, "Awake"); Engine.Send(c, "OnEnable"); }
+            Engine.Awaken(c);
             return c;
         }
 
