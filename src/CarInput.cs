@@ -48,7 +48,7 @@ public class CarInput : MonoBehaviour {
 
                 cam.transform.parent = this.transform;
 
-                if (cabine != null) cabine.SetActive(false);
+                if (cabine != null) cabine.SetActive(true);
                 break;
         }
     }

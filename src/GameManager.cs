@@ -90,7 +90,7 @@ public class GameManager : MonoBehaviour {
     //Button
     public void Menu()
     {
-        load_screen.SetActive(false);
+        load_screen.SetActive(true);
         Application.LoadLevel(0);
     }
 }

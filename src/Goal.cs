@@ -42,12 +42,14 @@ public class Goal : MonoBehaviour {
 
     void OnTriggerStay(Collider coll)
     {
+        if (coll.tag != trigger_tag)
+            return;
         if (next_objective != null)
         {
             if (need_to_stay)
             {
-                // Below 0.1 units per second counts as stopped. The collider needs a Rigidbody.
-                if (coll.GetComponent<Rigidbody>().velocity.magnitude < 0.1f)
+                // Below 0.1 units per second counts as stopped. The collider's body needs a Rigidbody.
+                if (coll.attachedRigidbody.velocity.magnitude < 0.1f)
                 {
                     Activate();
                 }

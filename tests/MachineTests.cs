@@ -234,6 +234,8 @@ public class MachineTests : SceneTest {
         Assert.True(last.gameObject.active && sign.active);
         Assert.Equal(1, arrow.transform.forward.x, 3);
 
+        last.gameObject.SendMessage("OnTriggerStay", Contact("Cow"));
+        Assert.False(win.active);
         Touch(last, player);
         Assert.True(win.active);
     }
@@ -247,11 +249,13 @@ public class MachineTests : SceneTest {
         goal.need_to_stay = true;
         goal.to_activate = new GameObject[0];
         goal.next_objective = Make("Next", null, false);
+        var body = Add<Rigidbody>("Car");
         var car = Contact("Player");
-        var body = car.gameObject.AddComponent<Rigidbody>();
+        car.transform.parent = body.transform;
         body.velocity = new Vector3(0, 0, 1);
 
         Touch(goal, car);
+        goal.gameObject.SendMessage("OnTriggerStay", Contact("Cow"));
         goal.gameObject.SendMessage("OnTriggerStay", car);
         Assert.False(goal.next_objective.active);
         body.velocity = new Vector3(0, 0, 0.05f);
@@ -295,9 +299,11 @@ public class MachineTests : SceneTest {
         input.cam = follow.transform;
         car.transform.position = new Vector3(50, 0, 0);
 
+        input.cabine = Make("Cabin");
         input.Cam();
         Engine.Step(0);
         Engine.Step(0);
+        Assert.True(input.cabine.active);
         Assert.False(config.enabled || follow.enabled);
         Assert.Same(car.transform, follow.transform.parent);
         Assert.Equal(2, follow.transform.localPosition.y, 3);
@@ -307,6 +313,7 @@ public class MachineTests : SceneTest {
         Engine.Step(0);
         Assert.Null(follow.transform.parent);
         Assert.True(config.enabled && follow.enabled);
+        Assert.False(input.cabine.active);
     }
 
     [Fact]

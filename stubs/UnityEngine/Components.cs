@@ -18,6 +18,7 @@ namespace UnityEngine {
 
     public class Collider : Component {
         public bool enabled = true;
+        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
     }
 
     public class BoxCollider : Collider {
