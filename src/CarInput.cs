@@ -31,7 +31,7 @@ public class CarInput : MonoBehaviour {
         switch (cam_place_id)
         {
             case 0:
-                cam.transform.parent = null;
+                cam.parent = null;
 
                 GetComponent<RCCCarCameraConfig>().enabled = true;
                 Camera.main.GetComponent<RCCCarCamera>().enabled = true;
@@ -44,9 +44,9 @@ public class CarInput : MonoBehaviour {
                 Camera.main.GetComponent<RCCCarCamera>().enabled = false;
 
                 Camera.main.transform.localPosition = cam_pos[0];
-                Camera.main.transform.localRotation = Quaternion.Euler(cam_rot[0]); ;
+                Camera.main.transform.localRotation = Quaternion.Euler(cam_rot[0]);
 
-                cam.transform.parent = this.transform;
+                cam.parent = this.transform;
 
                 if (cabine != null) cabine.SetActive(true);
                 break;

@@ -40,7 +40,7 @@ public class Soil : MonoBehaviour {
         {
             // level3 uses a hidden Seed from Resources as its model, placed in this tile's local
             // space.
-            GameObject _seed = (Instantiate(Resources.Load("Seed"), Vector3.zero, Quaternion.identity)) as GameObject;
+            GameObject _seed = Instantiate(Resources.Load("Seed"), Vector3.zero, Quaternion.identity) as GameObject;
             _seed.transform.parent = this.transform;
             _seed.transform.localPosition = new Vector3(-0.01685003f, -2.833675f, 0.7057858f);
             _seed.transform.localScale = new Vector3(1.547492f, 1.547492f, 1.547492f);

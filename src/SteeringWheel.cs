@@ -38,7 +38,7 @@ public class SteeringWheel : MonoBehaviour {
         }
 
         // Applied about -z, so the visible turn is opposite in sign to a plain z rotation.
-        wheel.transform.localEulerAngles = Vector3.back * wheelAngle;
+        wheel.localEulerAngles = Vector3.back * wheelAngle;
 
         // 170 degrees gives 1 and 85 degrees gives 0.5.
         steer_axis = wheelAngle / 170;
@@ -54,7 +54,7 @@ public class SteeringWheel : MonoBehaviour {
         // is on decides whether the change is added or subtracted.
         float fAngle = Vector2.Angle(Vector2.up, myPoint - new Vector2(wheel.position.x, wheel.position.y));
 
-        if (wheel.transform.position.x > myPoint.x)
+        if (wheel.position.x > myPoint.x)
         {
             wheelAngle -= fAngle - prevAngle;
         }
